@@ -33,11 +33,11 @@ internal class ViewLocator : IDataTemplate {
 	public bool SupportsRecycling => false;
 
 	[System.Diagnostics.CodeAnalysis.SuppressMessage("Trimming", "IL2057:Unrecognized value passed to the parameter of method. It's not possible to guarantee the availability of the target type.", Justification = "<Pending>")]
-	public IControl Build(object data) {
+	public Control? Build(object? data) {
 		// Maps a view model to its view by name, so DesertPaintCodex.ViewModels.AboutViewModel
 		// becomes DesertPaintCodex.Views.AboutView. Every occurrence is replaced, which is how the
 		// namespace moves too.
-		string name = data.GetType().FullName!.Replace("ViewModel", "View");
+		string name = data!.GetType().FullName!.Replace("ViewModel", "View");
 		// Without an assembly-qualified name, only the calling assembly and the core library are
 		// searched.
 		Type? type = Type.GetType(name);

@@ -12,7 +12,7 @@ public class AboutView : ReactiveWindow<ViewModels.AboutViewModel> {
 
 		// Pressing anywhere in the window starts a move drag.
 		PointerPressed += (_, e) => {
-			PlatformImpl?.BeginMoveDrag(e);
+			BeginMoveDrag(e);
 		};
 
 		// The close subscription is disposed on deactivation. With no view model, nothing is

@@ -49,7 +49,7 @@ public class ClipArrowsView : UserControl {
 	/// <summary>
 	/// Update the views Classes &amp; Set visibility
 	/// </summary>
-	private void UpdateArrow( IControl arrow, ClipType highFlag, ClipType lowFlag ) {
+	private void UpdateArrow( Control arrow, ClipType highFlag, ClipType lowFlag ) {
 		// High is tested first, so it wins when both flags are set.
 		if ( Flags.HasFlag( highFlag ) ) {
 			// The opposite class is removed first so an arrow never carries both styles.

@@ -1,0 +1,35 @@
+using System.Reactive;
+using System.Reactive.Linq;
+using DesertPaintCodex.Services;
+using ReactiveUI;
+
+namespace DesertPaintCodex.ViewModels;
+
+public class CreateProfileViewModel : ViewModelBase {
+	private string _profileName = string.Empty;
+	public string ProfileName {
+		get => _profileName;
+		set => this.RaiseAndSetIfChanged(ref _profileName, value);
+	}
+
+	private readonly ObservableAsPropertyHelper<bool> _duplicateWarning;
+	public bool DuplicateWarning => _duplicateWarning.Value;
+
+	/// <summary>
+	/// Creates the profile and gives its name.
+	/// </summary>
+	public ReactiveCommand<Unit, string> Ok { get; }
+	public ReactiveCommand<Unit, Unit> Cancel { get; }
+
+	public CreateProfileViewModel() {
+		var nameTaken = this.WhenAnyValue(x => x.ProfileName, (string name) => ProfileManager.HasProfile(name.Trim()));
+		_duplicateWarning = nameTaken.ToProperty(this, x => x.DuplicateWarning);
+		Ok = ReactiveCommand.Create(() => {
+				string name = ProfileName.Trim();
+				ProfileManager.CreateProfile(name);
+				return name;
+			},
+			this.WhenAnyValue(x => x.ProfileName, (string name) => name.Trim().Length > 0 && !ProfileManager.HasProfile(name.Trim())));
+		Cancel = ReactiveCommand.Create(() => { });
+	}
+}

@@ -1,0 +1,6 @@
+using ReactiveUI;
+
+namespace DesertPaintCodex.ViewModels;
+
+public class ViewModelBase : ReactiveObject {
+}

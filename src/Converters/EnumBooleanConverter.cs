@@ -6,14 +6,14 @@ using Avalonia.Data.Converters;
 namespace DesertPaintCodex.Converters;
 
 /// <summary>
-/// True when the value is the enum member named by the parameter; back, true gives that member.
+/// True when the value is the enum member named by the parameter; back, true gives the parameter.
 /// </summary>
 public class EnumBooleanConverter : IValueConverter {
 	public virtual object? Convert(object? value, Type targetType, object? parameter, CultureInfo culture) =>
 		Equals(value?.ToString(), parameter?.ToString());
 
 	public virtual object? ConvertBack(object? value, Type targetType, object? parameter, CultureInfo culture) =>
-		value is true && parameter != null ? Enum.Parse(targetType, parameter.ToString()!) : BindingOperations.DoNothing;
+		value is true ? parameter : BindingOperations.DoNothing;
 }
 
 public class NotEnumBooleanConverter : EnumBooleanConverter {

@@ -22,14 +22,14 @@ public class CreateProfileViewModel : ViewModelBase {
 	public ReactiveCommand<Unit, Unit> Cancel { get; }
 
 	public CreateProfileViewModel() {
-		var nameTaken = this.WhenAnyValue(x => x.ProfileName, (string name) => ProfileManager.HasProfile(name.Trim()));
-		_duplicateWarning = nameTaken.ToProperty(this, x => x.DuplicateWarning);
+		var name = this.WhenAnyValue(x => x.ProfileName, (string text) => text.Trim());
+		_duplicateWarning = name.Select(ProfileManager.HasProfile).ToProperty(this, x => x.DuplicateWarning);
 		Ok = ReactiveCommand.Create(() => {
-				string name = ProfileName.Trim();
-				ProfileManager.CreateProfile(name);
-				return name;
+				string newName = ProfileName.Trim();
+				ProfileManager.CreateProfile(newName);
+				return newName;
 			},
-			this.WhenAnyValue(x => x.ProfileName, (string name) => name.Trim().Length > 0 && !ProfileManager.HasProfile(name.Trim())));
+			name.Select(n => n.Length > 0 && !ProfileManager.HasProfile(n)));
 		Cancel = ReactiveCommand.Create(() => { });
 	}
 }

@@ -24,6 +24,10 @@ public class ClipArrowsView : UserControl {
 	private readonly Path _greenArrow;
 	private readonly Path _blueArrow;
 
+	static ClipArrowsView() {
+		AvaloniaObjectExtensions.AddClassHandler<ClipArrowsView>(ClipArrowsView.FlagsProperty.Changed, (x, _) => x.UpdateFlags());
+	}
+
 	public ClipArrowsView() : base() {
 		InitializeComponent();
 		// These names must match the Name attributes in ClipArrowsView.axaml.
@@ -31,7 +35,6 @@ public class ClipArrowsView : UserControl {
 		_greenArrow  = this.FindControl<Path>("GreenArrow")!;
 		_blueArrow   = this.FindControl<Path>("BlueArrow")!;
 
-		AvaloniaObjectExtensions.AddClassHandler<ClipArrowsView>(ClipArrowsView.FlagsProperty.Changed, (x, _) => x.UpdateFlags());
 		// The handler only fires on later changes, so the arrows are synced once here.
 		UpdateFlags();
 	}

@@ -34,6 +34,12 @@ public class PaintSwatchView : UserControl
         set => SetValue(ShowNameProperty, value);
     }
     
+    static PaintSwatchView()
+    {
+        ColorProperty.Changed.AddClassHandler<PaintSwatchView>((x, _) => x.UpdateColor());
+        ShowNameProperty.Changed.AddClassHandler<PaintSwatchView>((x, _) => x.UpdateColorName());
+    }
+    
     public PaintSwatchView()
     {
         InitializeComponent();
@@ -43,9 +49,6 @@ public class PaintSwatchView : UserControl
         _colorSwatch = this.FindControl<Border>("ColorSwatch")!;
         _hexCode = this.FindControl<TextBlock>("HexCode")!;
         _colorName = this.FindControl<TextBlock>("ColorName")!;
-        
-        ColorProperty.Changed.AddClassHandler<PaintSwatchView>((x, _) => x.UpdateColor());
-        ShowNameProperty.Changed.AddClassHandler<PaintSwatchView>((x, _) => x.UpdateColorName());
         
         // Replaces the placeholder hex code, name and red background from the XAML with the real
         // state, which starts as no colour.

@@ -1,8 +1,10 @@
 using System;
 using System.Reactive.Linq;
+using Avalonia.Controls;
 using DesertPaintCodex.Models;
 using DesertPaintCodex.Services;
 using DesertPaintCodex.ViewModels;
+using DesertPaintCodex.Views;
 using Xunit;
 using static DesertPaintCodex.Tests.TestSetup;
 
@@ -83,5 +85,17 @@ public class ExperimentLogTests {
 		vm.Capture.Execute().Subscribe();
 		Assert.Contains("Two catalysts", vm.Message);
 		Assert.Null(vm.Reaction);
+	}
+
+	[Fact]
+	public void SwatchRepaintsOnceAColourChangeHoweverManySwatchesExist() {
+		var swatch = new PaintSwatchView();
+		for (int i = 0; i < 3; i++) _ = new PaintSwatchView();
+		int repaints = 0;
+		swatch.FindControl<Border>("ColorSwatch")!.PropertyChanged += (_, e) => {
+			if (e.Property == Border.BackgroundProperty) repaints++;
+		};
+		swatch.Color = new PaintColor(156, 145, 137);
+		Assert.Equal(1, repaints);
 	}
 }

@@ -13,11 +13,11 @@ public class ClipArrowsView : UserControl {
 			(o, v) => o.Flags = v,
 			unsetValue: ClipType.None);
 
-	private ClipType _Flags;
+	private ClipType _flags;
 
 	public ClipType Flags {
-		get => _Flags;
-		set => SetAndRaise(FlagsProperty, ref _Flags, value);
+		get => _flags;
+		set => SetAndRaise(FlagsProperty, ref _flags, value);
 	}
 
 	private readonly Path _redArrow;
@@ -25,10 +25,10 @@ public class ClipArrowsView : UserControl {
 	private readonly Path _blueArrow;
 
 	static ClipArrowsView() {
-		AvaloniaObjectExtensions.AddClassHandler<ClipArrowsView>(ClipArrowsView.FlagsProperty.Changed, (x, _) => x.UpdateFlags());
+		FlagsProperty.Changed.AddClassHandler<ClipArrowsView>((x, _) => x.UpdateFlags());
 	}
 
-	public ClipArrowsView() : base() {
+	public ClipArrowsView() {
 		InitializeComponent();
 		// These names must match the Name attributes in ClipArrowsView.axaml.
 		_redArrow    = this.FindControl<Path>("RedArrow")!;

@@ -1,3 +1,4 @@
+using Avalonia.Markup.Xaml;
 using Avalonia.ReactiveUI;
 using DesertPaintCodex.ViewModels;
 
@@ -13,7 +14,7 @@ namespace DesertPaintCodex.Views
 
         private void InitializeComponent()
         {
-            global::Avalonia.Markup.Xaml.AvaloniaXamlLoader.Load(this);
+            AvaloniaXamlLoader.Load(this);
         }
     }
 }
